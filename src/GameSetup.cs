@@ -170,9 +170,8 @@ public class GameSetup : MonoBehaviour
 	{
 		if(Application.platform == RuntimePlatform.Android)
 		{
-			// GetKey is true every frame the key is held, so these branches repeat while the key
-			// stays down.
-			if(Input.GetKey(KeyCode.Escape))
+			// GetKeyDown holds on the first frame only, so one press acts once.
+			if(Input.GetKeyDown(KeyCode.Escape))
 			{
 				switch(Application.loadedLevelName)
 				{
@@ -394,15 +393,13 @@ public class GameSetup : MonoBehaviour
 		switch(audioVolume)
 		{
 		case 0:
-			// This sets the music button's sprite, not the audio button's; InitSound then resets
-			// the audio button from the file.
-			musicBtn.BackgroundSprite = "audio_on";
+			audioBtn.BackgroundSprite = "audio_on";
 			
 			XMLHelper.CreateOrUpdateXmlNodeByXPath(xmlFileName, "/GameDate/audio", "volume", "1");
 			break;
 				
 		case 1:
-			musicBtn.BackgroundSprite = "audio_off";
+			audioBtn.BackgroundSprite = "audio_off";
 				
 			XMLHelper.CreateOrUpdateXmlNodeByXPath(xmlFileName, "/GameDate/audio", "volume", "0");
 			break;

@@ -125,12 +125,7 @@ public class GameWorld : MonoBehaviour
 		{
 			if(Input.GetTouch(0).phase == TouchPhase.Began)
 			{
-				// A touch cannot be both Began and Ended in one frame, so this never calls Creat;
-				// cubes come only from outside calls.
-				if(Input.GetTouch(0).phase == TouchPhase.Ended)
-				{
-					Creat();
-				}		
+				Creat();
 			}		
 		}
 	}

@@ -13,8 +13,7 @@ public class MainUIBox : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		// With <= this makes boxNum + 1 boxes; a boxNum of 0 still makes one.
-		for(int i=0;i<=boxNum;i++)
+		for(int i=0;i<boxNum;i++)
 		{
 			Vector3 dPos = new Vector3(Random.Range(-LenghtXYZ.x,LenghtXYZ.x),
 			                           Random.Range(-LenghtXYZ.y,LenghtXYZ.y),
