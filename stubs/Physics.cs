@@ -47,13 +47,14 @@ namespace UnityEngine
 
 		public Ray ScreenPointToRay(Vector3 position)
 		{
-			return new Ray { origin = position, direction = new Vector3(0, 0, 1) };
+			return new Ray { origin = position };
 		}
 	}
 
+	// Always looks along +z.
 	public struct Ray
 	{
-		public Vector3 origin, direction;
+		public Vector3 origin;
 	}
 
 	public struct RaycastHit
