@@ -15,14 +15,14 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			Transform source = (original as GameObject ?? ((Component)original).gameObject).transform;
+			Transform source = Engine.ObjectOf(original).transform;
 			return Instantiate(original, source.position, source.rotation);
 		}
 
 		// The copy is placed before its Awake runs; Start comes before its first Update.
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
+			GameObject source = Engine.ObjectOf(original);
 			GameObject copy = Engine.Copy(source, source.name + "(Clone)");
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
@@ -278,7 +278,7 @@ namespace UnityEngine
 			Level = level;
 			next = null;
 			Build(level);
-			foreach (MonoBehaviour behaviour in Objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
+			foreach (MonoBehaviour behaviour in Behaviours())
 			{
 				Call(behaviour, "Awake");
 			}
@@ -290,7 +290,7 @@ namespace UnityEngine
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.unscaledTime += dt;
-			List<MonoBehaviour> behaviours = Objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+			List<MonoBehaviour> behaviours = Behaviours();
 			foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.started))
 			{
 				behaviour.started = true;
@@ -370,6 +370,16 @@ namespace UnityEngine
 				Console.Error.WriteLine((e.InnerException ?? e).ToString());
 				return false;
 			}
+		}
+
+		static List<MonoBehaviour> Behaviours()
+		{
+			return Objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+		}
+
+		internal static GameObject ObjectOf(Object original)
+		{
+			return original as GameObject ?? ((Component)original).gameObject;
 		}
 
 		internal static void Kill(GameObject obj)

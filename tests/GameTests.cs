@@ -66,6 +66,11 @@ public class GameTests
 		return Engine.Objects.IndexOf(obj).ToString();
 	}
 
+	static (string, string) Sprites()
+	{
+		return (Get<dfButton>("MusicSwitch").BackgroundSprite, Get<dfButton>("AudioSwitch").BackgroundSprite);
+	}
+
 	string Xml(string xpath)
 	{
 		return XMLHelper.GetXmlNodeByXpath(file, xpath).InnerText;
@@ -328,17 +333,17 @@ public class GameTests
 		AudioSource music = Named("Sound(Clone)").Single().GetComponent<AudioSource>();
 		Run("click MusicSwitch");
 		Assert.Equal("0", Xml("/GameDate/music/volume"));
-		Assert.Equal(("music_off", "audio_on"), (Get<dfButton>("MusicSwitch").BackgroundSprite, Get<dfButton>("AudioSwitch").BackgroundSprite));
+		Assert.Equal(("music_off", "audio_on"), Sprites());
 		Assert.Equal(0, music.volume);
 		Run("click AudioSwitch");
 		Assert.Equal("0", Xml("/GameDate/audio/volume"));
-		Assert.Equal(("music_off", "audio_off"), (Get<dfButton>("MusicSwitch").BackgroundSprite, Get<dfButton>("AudioSwitch").BackgroundSprite));
+		Assert.Equal(("music_off", "audio_off"), Sprites());
 		Run("click MusicSwitch", "click AudioSwitch");
-		Assert.Equal(("music_on", "audio_on"), (Get<dfButton>("MusicSwitch").BackgroundSprite, Get<dfButton>("AudioSwitch").BackgroundSprite));
+		Assert.Equal(("music_on", "audio_on"), Sprites());
 		Assert.Equal(1, music.volume);
 		XMLHelper.CreateOrUpdateXmlNodeByXPath(file, "/GameDate/music", "volume", "unset");
 		Run("click ReStart", "show", "click AudioSwitch");
-		Assert.Equal((null, "audio_off"), (Get<dfButton>("MusicSwitch").BackgroundSprite, Get<dfButton>("AudioSwitch").BackgroundSprite));
+		Assert.Equal((null, "audio_off"), Sprites());
 	}
 
 	[Fact]
