@@ -59,12 +59,14 @@ public class Cube : MonoBehaviour
 		{
 			case "Mode1":
 			// Cubes pair only when their colour tags match; both are destroyed and one point
-			// scored.
+			// scored. Untagging the other cube keeps its own contact from pairing again.
 			if(col.gameObject.tag == trans.tag)
 			{
 				Transform explision01 = Instantiate(theGameWorld.vfx_explosion02,col.gameObject.transform.position ,Quaternion.Euler(270,0,0)) as Transform;
 				
 				Destroy(col.gameObject);
+				
+				col.gameObject.tag = "Untagged";
 				
 				Destroy(trans.gameObject);
 				

@@ -38,17 +38,10 @@ namespace UnityEngine
 			Destroy(obj, 0);
 		}
 
-		// The object takes no more part at once and leaves the scene at the end of the frame.
+		// The object still takes part in the rest of this frame and leaves the scene at its end.
 		public static void Destroy(Object obj, float t)
 		{
-			if (t > 0)
-			{
-				Engine.timed.Add((obj as GameObject, Time.time + t));
-			}
-			else
-			{
-				Engine.Kill(obj as GameObject);
-			}
+			Engine.timed.Add((obj as GameObject, Time.time + t));
 		}
 	}
 

@@ -172,7 +172,7 @@ public class GameTests
 		Run($"hit {N(Named("Cube(Clone)")[0])} ground");
 		Assert.Equal(4, Named("Cube(Clone)").Count);
 		Assert.Single(Named("explosion02(Clone)"));
-		Assert.Equal(2, Named("smoke(Clone)").Count);
+		Assert.Equal(3, Named("smoke(Clone)").Count);
 		Assert.Equal("1", Score());
 	}
 
