@@ -39,8 +39,8 @@ public class Cube : MonoBehaviour
 			case "Mode1":
 			break;
 			case "Mode2":
-			// Is01 makes GameOver fire once; without it every frame below the ground would call it
-			// again.
+			// Is01 makes GameOver fire once, here or in WaitTest; without it every frame below the
+			// ground would call it again.
 			if(trans.position.y < col_posY && Is01)
 			{
 				theGameSetup.GameOver();
@@ -140,9 +140,11 @@ public class Cube : MonoBehaviour
 		{
 			theGameSetup.ShowScore();
 		}
-		else
+		else if(Is01)
 		{
 			theGameSetup.GameOver();
+
+			Is01 = false;
 		}
 	}
 }
