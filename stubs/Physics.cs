@@ -26,11 +26,6 @@ namespace UnityEngine
 			return touch;
 		}
 
-		public static bool GetKey(KeyCode code)
-		{
-			return key == code;
-		}
-
 		// True only on the first frame the key is held.
 		public static bool GetKeyDown(KeyCode code)
 		{
