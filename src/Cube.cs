@@ -13,7 +13,7 @@ public class Cube : MonoBehaviour
 
 	float col_posY;//取到碰撞区域的Y坐标值
 
-	bool Is01;
+	bool CanGameOver;
 
 	//初始化
 	void Start () 
@@ -28,7 +28,7 @@ public class Cube : MonoBehaviour
 		// ground hit records the real height.
 		col_posY = -100;
 
-		Is01 = true;
+		CanGameOver = true;
 	}	
 
 	// Update is called once per frame
@@ -39,13 +39,13 @@ public class Cube : MonoBehaviour
 			case "Mode1":
 			break;
 			case "Mode2":
-			// Is01 makes GameOver fire once, here or in WaitTest; without it every frame below the
-			// ground would call it again.
-			if(trans.position.y < col_posY && Is01)
+			// CanGameOver makes GameOver fire once, here or in WaitTest; without it every frame
+			// below the ground would call it again.
+			if(trans.position.y < col_posY && CanGameOver)
 			{
 				theGameSetup.GameOver();
 
-				Is01 = false;
+				CanGameOver = false;
 			}
 			break;
 			case "Mode3":
@@ -62,7 +62,7 @@ public class Cube : MonoBehaviour
 			// scored. Untagging the other cube keeps its own contact from pairing again.
 			if(col.gameObject.tag == trans.tag)
 			{
-				Transform explision01 = Instantiate(theGameWorld.vfx_explosion02,col.gameObject.transform.position ,Quaternion.Euler(270,0,0)) as Transform;
+				Instantiate(theGameWorld.vfx_explosion02,col.gameObject.transform.position ,Quaternion.Euler(270,0,0));
 				
 				Destroy(col.gameObject);
 				
@@ -140,11 +140,11 @@ public class Cube : MonoBehaviour
 		{
 			theGameSetup.ShowScore();
 		}
-		else if(Is01)
+		else if(CanGameOver)
 		{
 			theGameSetup.GameOver();
 
-			Is01 = false;
+			CanGameOver = false;
 		}
 	}
 }
