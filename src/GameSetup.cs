@@ -317,14 +317,14 @@ public class GameSetup : MonoBehaviour
 	{
 		// Compares the current run with the best shown; a new best is written only when strictly
 		// higher, so ties change nothing.
-		int thisScore = int.Parse(histroyScore.Text);
+		int bestScore = int.Parse(histroyScore.Text);
 
 		int nowScore = int.Parse(score.Text);
 
 		switch(Application.loadedLevelName)
 		{
 			case "Mode1":
-			if(nowScore > thisScore)
+			if(nowScore > bestScore)
 			{
 				//存储分数
 				XMLHelper.CreateOrUpdateXmlNodeByXPath(xmlFileName, "/GameDate/mode1", "score", nowScore.ToString());
@@ -337,7 +337,7 @@ public class GameSetup : MonoBehaviour
 			break;
 
 			case "Mode2":
-			if(nowScore > thisScore)
+			if(nowScore > bestScore)
 			{
 				//存储分数
 				XMLHelper.CreateOrUpdateXmlNodeByXPath(xmlFileName, "/GameDate/mode2", "score", nowScore.ToString());
@@ -350,7 +350,7 @@ public class GameSetup : MonoBehaviour
 			break;
 
 			case "Mode3":
-			if(nowScore > thisScore)
+			if(nowScore > bestScore)
 			{
 				//存储分数
 				XMLHelper.CreateOrUpdateXmlNodeByXPath(xmlFileName, "/GameDate/mode3", "score", nowScore.ToString());
