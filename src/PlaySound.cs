@@ -69,7 +69,7 @@ public class PlaySound : MonoBehaviour
         // Needs a camera tagged MainCamera; the sound then moves with it.
         _soundObj.parent = Camera.main.transform;   //与相机相连接
         _soundObj.audio.clip = _clip;
-        _soundObj.audio.loop = Isloop ? true : false;
+        _soundObj.audio.loop = Isloop;
         // VolumeControl reads this category every frame to pick the music or effect volume.
         switch (category)   //将设置脚本引用过来
         {

@@ -20,10 +20,10 @@ public class VolumeControl : MonoBehaviour
         switch (category)
         {
             case Category.Music:
-                audio.volume = (float)GameSetup.musicVolume;   //引用GameSetup音量
+                audio.volume = GameSetup.musicVolume;   //引用GameSetup音量
                 break;
             case Category.Audio:
-                audio.volume = (float)GameSetup.audioVolume;
+                audio.volume = GameSetup.audioVolume;
                 break;
         }
     }
