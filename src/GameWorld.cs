@@ -55,7 +55,7 @@ public class GameWorld : MonoBehaviour
 		ufoColors[4] = new Color(0.59f,0.23f,0.90f,0.4f);
 
 		//随机获得颜色ID
-		textureID = Random.Range(0,5);
+		textureID = Random.Range(0,ufoColors.Length);
 
 		//第一个方块显示颜色初始化
 		UFO_color = FindChild(UFO,"ufo_color");
@@ -81,13 +81,13 @@ public class GameWorld : MonoBehaviour
 				sockTexList.Add(tex);
 			}
 
-			foreach (Transform socks in Socks) 
+			foreach (Transform sock in Socks) 
 			{
 				// Drawing then removing from the list gives each sock a different colour, so
 				// Sock_textures needs at least as many entries as Socks.
 				Texture2D t = sockTexList[Random.Range(0,sockTexList.Count)];
 
-				socks.renderer.material.mainTexture = t;
+				sock.renderer.material.mainTexture = t;
 
 				sockTexList.Remove(t);
 				
@@ -95,23 +95,23 @@ public class GameWorld : MonoBehaviour
 				switch(t.name)
 				{
 				case "socks_red":
-					socks.tag = "red";
+					sock.tag = "red";
 					break;
 				
 				case "socks_green":
-					socks.tag = "green";
+					sock.tag = "green";
 					break;
 				
 				case "socks_yellow":
-					socks.tag = "yellow";
+					sock.tag = "yellow";
 					break;
 				
 				case "socks_blue":
-					socks.tag = "blue";
+					sock.tag = "blue";
 					break;
 
 				case "socks_purple":
-					socks.tag = "purple";
+					sock.tag = "purple";
 					break;
 				}
 			}
@@ -205,7 +205,7 @@ public class GameWorld : MonoBehaviour
 
 		// The next colour is picked now and shown on the saucer so the player sees what the next
 		// drop will be.
-		textureID = Random.Range(0,5);
+		textureID = Random.Range(0,ufoColors.Length);
 		
 		UFO_color.renderer.material.SetColor("_TintColor",ufoColors[textureID]);
 	}
